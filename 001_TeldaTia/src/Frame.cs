@@ -1,0 +1,13 @@
+namespace TeldaTia
+{
+    public enum Frame
+    {
+        Checking,
+        DownloadingSetup,
+        InstallUpdates,
+        UpdatedSuccessfully,
+        AlreadyUpToDate,
+        UpdateInfo,
+        Error
+    }
+}
