@@ -160,6 +160,13 @@ namespace VELTARA.SignPDFTool
             _bgWorkerSign.ProgressChanged -= new ProgressChangedEventHandler(_bgWorkerSign_ProgressChanged);
             _bgWorkerSign.RunWorkerCompleted -= new RunWorkerCompletedEventHandler(_bgWorkerSign_RunWorkerCompleted);
 
+            if (e.Result != null)
+            {
+                Exception ex = e.Result as Exception;
+                lbl_Status.Text = Properties.Resources.MsgErr + ex.Message;
+                return;
+            }
+
             listView1.Items.Clear();
 
             for (int i = 0; i < _fileIn.Count; i++)

@@ -700,7 +700,7 @@ namespace VELTARA.SignPDFTool
         {
             OpenFileDialog ofd = new OpenFileDialog();
             ofd.Multiselect = false;
-            ofd.Filter = "Image Files( *.png, *.jpg, *.jpeg, *.tiff, *.bmp)| *.png, *.jpg, *.jpeg, *.tiff, *.bmp";
+            ofd.Filter = "Image Files( *.png, *.jpg, *.jpeg, *.tiff, *.bmp)|*.png;*.jpg;*.jpeg;*.tiff;*.bmp";
             if (ofd.ShowDialog() == DialogResult.OK)
             {
                 try
@@ -901,7 +901,7 @@ namespace VELTARA.SignPDFTool
                         try
                         {
                             string updaterPath = null;
-                            using (VELTARACrypto.XRegistry reg = new VELTARACrypto.XRegistry(Microsoft.Win32.Registry.LocalMachine, "Software\\VELTARA\\STAR SignPDFTool"))
+                            using (VELTARA.Configuration.XRegistry reg = new VELTARA.Configuration.XRegistry(Microsoft.Win32.Registry.LocalMachine, "Software\\VELTARA\\STAR SignPDFTool"))
                             {
                                 Object obj = reg.Read("VELTARAPath");
                                 if (obj == null)
