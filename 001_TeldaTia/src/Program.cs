@@ -4,7 +4,7 @@ using System.Windows.Forms;
 
 namespace TeldaTia
 {
-    static class Program
+    public static class Program
     {
         /// <summary>
         /// The updater's start. The signing tool passes its own folder, quoted, as the only argument.
@@ -17,7 +17,7 @@ namespace TeldaTia
             Application.Run(CreateMainForm(args));
         }
 
-        internal static frmMain CreateMainForm(string[] args)
+        public static frmMain CreateMainForm(string[] args)
         {
             frmMain form = new frmMain(false);
             form.BaseDirectory = args.Length > 0 ? args[0] : Path.GetDirectoryName(Application.ExecutablePath);

@@ -11,7 +11,7 @@
 #   make_ca.sh install DIR NAME
 #       puts certificate NAME with its private key into the current user's My store.
 #   make_ca.sh ocsp DIR OCSP_PORT
-#       serves as the OCSP responder on 127.0.0.1:OCSP_PORT (runs until stopped).
+#       serves as the OCSP responder at port OCSP_PORT, reached as 127.0.0.1 (runs until stopped).
 set -euo pipefail
 cmd=${1:?usage: make_ca.sh make|install|ocsp DIR ...}
 dir=${2:?DIR}
@@ -86,7 +86,7 @@ install)
 ocsp)
   port=${3:?OCSP_PORT}
   cd "$dir"
-  exec openssl ocsp -index index.txt -port "127.0.0.1:$port" -CA root.crt -rsigner root.crt -rkey root.key -ignore_err
+  exec openssl ocsp -index index.txt -port "$port" -CA root.crt -rsigner root.crt -rkey root.key -ignore_err
   ;;
 *)
   echo "usage: make_ca.sh make|install|ocsp DIR ..." >&2; exit 2
