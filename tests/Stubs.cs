@@ -21,7 +21,7 @@ namespace VELTARA.Tests
     {
         public const string CRL_URL = "http://ca.veltara.example/ca/root.crl";
         public static readonly string Repo = FindRepo();
-        public static string Www, CaDir;
+        public static string Work, Www, CaDir;
         public static readonly List<string> ProxyLog = new List<string>();
         public static int ProxyPort, TsaPort, OcspPort;
         private static readonly List<Process> servers = new List<Process>();
@@ -31,7 +31,7 @@ namespace VELTARA.Tests
         [OneTimeSetUp]
         public void Start()
         {
-            string work = Path.Combine(Path.GetTempPath(), "veltara-tests-" + Process.GetCurrentProcess().Id);
+            string work = Work = Path.Combine(Path.GetTempPath(), "veltara-tests-" + Process.GetCurrentProcess().Id);
             Www = Path.Combine(work, "www");
             CaDir = Path.Combine(Www, "ca");
             Directory.CreateDirectory(Www);
@@ -39,6 +39,8 @@ namespace VELTARA.Tests
             TsaPort = FreePort();
             OcspPort = FreePort();
             Run("bash", Q(Path.Combine(Repo, "stubs/ca/make_ca.sh")) + " make " + Q(CaDir) + " " + OcspPort + " " + CRL_URL, true);
+            Run("bash", Q(Path.Combine(Repo, "stubs/ca/make_ca.sh")) + " trust " + Q(CaDir), true);
+            Run("bash", Q(Path.Combine(Repo, "stubs/ca/make_ca.sh")) + " install " + Q(CaDir) + " signer", true);
             Serve("python3", Q(Path.Combine(Repo, "stubs/update_server.py")) + " " + ProxyPort + " " + Q(Www), ProxyPort, ProxyLog);
             Serve("python3", Q(Path.Combine(Repo, "stubs/tsa/tsa_server.py")) + " " + TsaPort + " " + Q(Path.Combine(work, "tsa")), TsaPort);
             Serve("bash", Q(Path.Combine(Repo, "stubs/ca/make_ca.sh")) + " ocsp " + Q(CaDir) + " " + OcspPort, OcspPort);
@@ -53,6 +55,7 @@ namespace VELTARA.Tests
                 try { server.Kill(); } catch (Exception) { }
             }
             Run("pkill", "-f \"openssl ocsp -index\"", false);
+            Directory.Delete(Work, true);
         }
 
         public static X509Certificate2 Cert(string name)

@@ -113,7 +113,11 @@ namespace VELTARACrypto
         {
             if (chain.ChainElements.Count > 1)
             {
-                return DotNetUtilities.FromX509Certificate(chain.ChainElements[1].Certificate);
+                BcCertificate issuer = DotNetUtilities.FromX509Certificate(chain.ChainElements[1].Certificate);
+                if (IsIssuerOf(issuer, bcCert))
+                {
+                    return issuer;
+                }
             }
             Asn1OctetString aia = bcCert.GetExtensionValue(X509Extensions.AuthorityInfoAccess);
             if (aia == null)
@@ -129,7 +133,7 @@ namespace VELTARACrypto
                     try
                     {
                         BcCertificate issuer = new X509CertificateParser().ReadCertificate(Download(url, null));
-                        if (issuer != null && issuer.SubjectDN.Equivalent(bcCert.IssuerDN))
+                        if (issuer != null && IsIssuerOf(issuer, bcCert))
                         {
                             return issuer;
                         }
@@ -141,6 +145,26 @@ namespace VELTARACrypto
                 }
             }
             return null;
+        }
+
+        /// <summary>
+        /// Whether the candidate's name and key are those that signed the certificate.
+        /// </summary>
+        private static bool IsIssuerOf(BcCertificate candidate, BcCertificate bcCert)
+        {
+            if (!candidate.SubjectDN.Equivalent(bcCert.IssuerDN))
+            {
+                return false;
+            }
+            try
+            {
+                bcCert.Verify(candidate.GetPublicKey());
+                return true;
+            }
+            catch (Exception)
+            {
+                return false;
+            }
         }
 
         private static int CheckOcsp(BcCertificate bcCert, BcCertificate issuer)

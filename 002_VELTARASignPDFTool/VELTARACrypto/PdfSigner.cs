@@ -85,6 +85,7 @@ namespace VELTARACrypto
                     LgplPdf.PdfSignatureAppearance appearance = stamper.SignatureAppearance;
                     appearance.Reason = Reason;
                     appearance.SignDate = DateTime.Now;
+                    appearance.Acro6Layers = true;
 
                     Lgpl.Rectangle box = reader.GetCropBox(page);
                     float left = box.Left + (box.Width - width) * Clamp(x) / 100f;

@@ -7,13 +7,15 @@
 #       digitalSignature), revoked (the same, then revoked) and nosign (keyEncipherment only), each
 #       with its key and NAME.pfx (password "test", in the form Mono reads). Their CRL distribution
 #       point is CRL_URL, served by stubs/update_server.py through the proxy (root.crl is written to
-#       DIR), their OCSP address http://127.0.0.1:OCSP_PORT. Installs the root into Mono's trust store.
+#       DIR), their OCSP address http://127.0.0.1:OCSP_PORT.
+#   make_ca.sh trust DIR
+#       installs the root into Mono's trust store of the current user.
 #   make_ca.sh install DIR NAME
 #       puts certificate NAME with its private key into the current user's My store.
 #   make_ca.sh ocsp DIR OCSP_PORT
 #       serves as the OCSP responder at port OCSP_PORT, reached as 127.0.0.1 (runs until stopped).
 set -euo pipefail
-cmd=${1:?usage: make_ca.sh make|install|ocsp DIR ...}
+cmd=${1:?usage: make_ca.sh make|trust|install|ocsp DIR ...}
 dir=${2:?DIR}
 PASS=test
 
@@ -76,7 +78,9 @@ CNF
   openssl ca -batch -config ca.cnf -revoke revoked.crt 2>/dev/null
   openssl ca -batch -config ca.cnf -gencrl -out root.crl.pem 2>/dev/null
   openssl crl -in root.crl.pem -outform der -out root.crl
-  certmgr -add -c Trust root.cer >/dev/null
+  ;;
+trust)
+  certmgr -add -c Trust "$dir/root.cer" >/dev/null
   ;;
 install)
   name=${3:?NAME}
@@ -86,9 +90,9 @@ install)
 ocsp)
   port=${3:?OCSP_PORT}
   cd "$dir"
-  exec openssl ocsp -index index.txt -port "$port" -CA root.crt -rsigner root.crt -rkey root.key -ignore_err
+  exec openssl ocsp -index index.txt -port "$port" -CA root.crt -rsigner root.crt -rkey root.key -ignore_err -multi 2
   ;;
 *)
-  echo "usage: make_ca.sh make|install|ocsp DIR ..." >&2; exit 2
+  echo "usage: make_ca.sh make|trust|install|ocsp DIR ..." >&2; exit 2
   ;;
 esac
