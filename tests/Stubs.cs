@@ -35,9 +35,12 @@ namespace VELTARA.Tests
             Www = Path.Combine(work, "www");
             CaDir = Path.Combine(Www, "ca");
             Directory.CreateDirectory(Www);
+            Directory.CreateDirectory(Environment.GetFolderPath(Environment.SpecialFolder.DesktopDirectory));
             ProxyPort = FreePort();
             TsaPort = FreePort();
             OcspPort = FreePort();
+            RemoveTestCertificates(StoreName.My);
+            RemoveTestCertificates(StoreName.Root);
             Run("bash", Q(Path.Combine(Repo, "stubs/ca/make_ca.sh")) + " make " + Q(CaDir) + " " + OcspPort + " " + CRL_URL, true);
             Run("bash", Q(Path.Combine(Repo, "stubs/ca/make_ca.sh")) + " trust " + Q(CaDir), true);
             Run("bash", Q(Path.Combine(Repo, "stubs/ca/make_ca.sh")) + " install " + Q(CaDir) + " signer", true);
@@ -55,12 +58,33 @@ namespace VELTARA.Tests
                 try { server.Kill(); } catch (Exception) { }
             }
             Run("pkill", "-f \"openssl ocsp -index\"", false);
+            Remove(StoreName.My, Cert("signer"));
+            Remove(StoreName.Root, new X509Certificate2(Path.Combine(CaDir, "root.cer")));
             Directory.Delete(Work, true);
         }
 
         public static X509Certificate2 Cert(string name)
         {
             return new X509Certificate2(Path.Combine(CaDir, name + ".pfx"), "test", X509KeyStorageFlags.Exportable);
+        }
+
+        /// <summary>
+        /// Removes what the test CA of an earlier, interrupted run left in the user's store.
+        /// </summary>
+        private static void RemoveTestCertificates(StoreName name)
+        {
+            X509Store store = new X509Store(name, StoreLocation.CurrentUser);
+            store.Open(OpenFlags.ReadWrite);
+            store.RemoveRange(store.Certificates.Find(X509FindType.FindByIssuerName, "VELTARA Test Root CA", false));
+            store.Close();
+        }
+
+        private static void Remove(StoreName name, X509Certificate2 cert)
+        {
+            X509Store store = new X509Store(name, StoreLocation.CurrentUser);
+            store.Open(OpenFlags.ReadWrite);
+            store.Remove(cert);
+            store.Close();
         }
 
         public static void Run(string file, string args, bool check)
