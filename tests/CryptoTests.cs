@@ -110,7 +110,8 @@ namespace VELTARA.Tests
             CryptoConfig config = new CryptoConfig();
             config.PdfSignerProfiles = new List<SignatureProfile>
             {
-                new SignatureProfile { Name = "P", Mode = 1, DefaultPosition = 3, SignatureWidth = 120, ShowOrg = true, Image = CryptoConfig.BitmapToBase64(new Bitmap(3, 2)) }
+                new SignatureProfile { Name = "P", Mode = 1, DefaultPosition = 3, SignatureWidth = 120, ShowOrg = true, Image = CryptoConfig.BitmapToBase64(new Bitmap(3, 2)) },
+                new SignatureProfile { Name = "large image", Image = Convert.ToBase64String(new byte[3 * 1024 * 1024]) }
             };
             config.SaveProfiles();
 
@@ -119,6 +120,7 @@ namespace VELTARA.Tests
             Assert.AreEqual("http://tsa.example/", again.TsaAddress);
             Assert.IsFalse(again.AllowedOnlineCheckingCert);
             Assert.IsTrue(again.AllowedOCSPForCheckingSigningCert);
+            Assert.AreEqual(2, again.PdfSignerProfiles.Count);
             SignatureProfile profile = again.PdfSignerProfiles[0];
             Assert.AreEqual(new object[] { "P", 1, 3, 120, true }, new object[] { profile.Name, profile.Mode, profile.DefaultPosition, profile.SignatureWidth, profile.ShowOrg });
             Assert.AreEqual(new Size(3, 2), CryptoConfig.Base64ToBitmap(profile.Image).Size);
