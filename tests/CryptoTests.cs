@@ -100,6 +100,25 @@ namespace VELTARA.Tests
     [TestFixture]
     public class CryptoConfigTests
     {
+        public static readonly string[] SettingsFiles =
+        {
+            Path.Combine(CryptoConfig.WORKING_PATH, "config.json"),
+            Path.Combine(CryptoConfig.WORKING_PATH, "profiles.json")
+        };
+        private readonly UserState userState = new UserState();
+
+        [SetUp]
+        public void SaveSettings()
+        {
+            userState.Files(SettingsFiles);
+        }
+
+        [TearDown]
+        public void RestoreSettings()
+        {
+            userState.Restore();
+        }
+
         [Test]
         public void SettingsAndProfileSurviveANewCryptoConfig()
         {
@@ -124,8 +143,6 @@ namespace VELTARA.Tests
             SignatureProfile profile = again.PdfSignerProfiles[0];
             Assert.AreEqual(new object[] { "P", 1, 3, 120, true }, new object[] { profile.Name, profile.Mode, profile.DefaultPosition, profile.SignatureWidth, profile.ShowOrg });
             Assert.AreEqual(new Size(3, 2), CryptoConfig.Base64ToBitmap(profile.Image).Size);
-            File.Delete(Path.Combine(CryptoConfig.WORKING_PATH, "config.json"));
-            File.Delete(Path.Combine(CryptoConfig.WORKING_PATH, "profiles.json"));
         }
 
         [Test]

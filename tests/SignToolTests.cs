@@ -21,12 +21,12 @@ namespace VELTARA.Tests
         private FormMain form;
         private Dialogs dialogs;
         private string dir;
+        private readonly UserState userState = new UserState();
 
         [SetUp]
         public void Start()
         {
-            File.Delete(Path.Combine(CryptoConfig.WORKING_PATH, "config.json"));
-            File.Delete(Path.Combine(CryptoConfig.WORKING_PATH, "profiles.json"));
+            userState.Files(CryptoConfigTests.SettingsFiles);
             dir = Path.Combine(Stubs.Work, "docs-" + TestContext.CurrentContext.Test.Name.GetHashCode().ToString("x"));
             Directory.CreateDirectory(dir);
             dialogs = new Dialogs();
@@ -41,6 +41,7 @@ namespace VELTARA.Tests
                 form.Dispose();
             }
             File.Delete(Path.Combine(Stubs.Www, "plugin", "SignPDFTool", "prod", "latest.json"));
+            userState.Restore();
         }
 
         /// <summary>
@@ -80,14 +81,6 @@ namespace VELTARA.Tests
             Raise(combo, "OnTextChanged", EventArgs.Empty);
         }
 
-        private static void Store(Action<X509Store> change)
-        {
-            X509Store store = new X509Store(StoreName.My, StoreLocation.CurrentUser);
-            store.Open(OpenFlags.ReadWrite);
-            change(store);
-            store.Close();
-        }
-
         [Test]
         public void S1_StartListsSigningCertificatesChecksTheFirstAndReloadsOnOpen()
         {
@@ -100,7 +93,7 @@ namespace VELTARA.Tests
 
             int count = combo.Items.Count;
             X509Certificate2 revoked = Stubs.Cert("revoked");
-            Store(s => s.Add(revoked));
+            Stubs.Store(StoreName.My, s => s.Add(revoked));
             try
             {
                 Raise(combo, "OnDropDown", EventArgs.Empty);
@@ -108,7 +101,7 @@ namespace VELTARA.Tests
             }
             finally
             {
-                Store(s => s.Remove(revoked));
+                Stubs.Store(StoreName.My, s => s.Remove(revoked));
             }
         }
 
@@ -119,7 +112,7 @@ namespace VELTARA.Tests
             Open();
             Assert.AreEqual(READY, Status);
             X509Certificate2 revoked = Stubs.Cert("revoked");
-            Store(s => s.Add(revoked));
+            Stubs.Store(StoreName.My, s => s.Add(revoked));
             try
             {
                 ComboBox combo = C<ComboBox>("Combo_Certs");
@@ -138,7 +131,7 @@ namespace VELTARA.Tests
             }
             finally
             {
-                Store(s => s.Remove(revoked));
+                Stubs.Store(StoreName.My, s => s.Remove(revoked));
             }
         }
 
@@ -349,8 +342,9 @@ namespace VELTARA.Tests
         public void S6_NewerVersionStartsTheUpdaterAndCloses()
         {
             string copy = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "VELTARA", "updater_signpdftool", "updater_signpdftool.exe");
-            File.Delete(copy);
+            userState.Files(copy);
             string installed = TestContext.CurrentContext.TestDirectory;
+            userState.Key(Registry.LocalMachine, "Software\\VELTARA\\STAR SignPDFTool");
             using (RegistryKey key = Registry.LocalMachine.CreateSubKey("Software\\VELTARA\\STAR SignPDFTool"))
             {
                 key.SetValue("VELTARAPath", Path.Combine(installed, "VELTARA.SignPDFTool.exe"));

@@ -7,6 +7,7 @@ using System.Net.Sockets;
 using System.Security.Cryptography.X509Certificates;
 using System.Threading;
 using System.Windows.Forms;
+using Microsoft.Win32;
 using NUnit.Framework;
 
 [assembly: Apartment(ApartmentState.STA)]
@@ -25,6 +26,7 @@ namespace VELTARA.Tests
         public static readonly List<string> ProxyLog = new List<string>();
         public static int ProxyPort, TsaPort, OcspPort;
         private static readonly List<Process> servers = new List<Process>();
+        private static readonly UserState userState = new UserState();
 
         public static string TsaUrl { get { return "http://127.0.0.1:" + TsaPort + "/"; } }
 
@@ -35,12 +37,12 @@ namespace VELTARA.Tests
             Www = Path.Combine(work, "www");
             CaDir = Path.Combine(Www, "ca");
             Directory.CreateDirectory(Www);
-            Directory.CreateDirectory(Environment.GetFolderPath(Environment.SpecialFolder.DesktopDirectory));
+            userState.Folder(Environment.GetFolderPath(Environment.SpecialFolder.DesktopDirectory));
             ProxyPort = FreePort();
             TsaPort = FreePort();
             OcspPort = FreePort();
-            RemoveTestCertificates(StoreName.My);
-            RemoveTestCertificates(StoreName.Root);
+            userState.Certificates(StoreName.My, X509FindType.FindByIssuerName, "VELTARA Test Root CA");
+            userState.Certificates(StoreName.Root, X509FindType.FindByIssuerName, "VELTARA Test Root CA");
             Run("bash", Q(Path.Combine(Repo, "stubs/ca/make_ca.sh")) + " make " + Q(CaDir) + " " + OcspPort + " " + CRL_URL, true);
             Run("bash", Q(Path.Combine(Repo, "stubs/ca/make_ca.sh")) + " trust " + Q(CaDir), true);
             Run("bash", Q(Path.Combine(Repo, "stubs/ca/make_ca.sh")) + " install " + Q(CaDir) + " signer", true);
@@ -58,8 +60,7 @@ namespace VELTARA.Tests
                 try { server.Kill(); } catch (Exception) { }
             }
             Run("pkill", "-f \"openssl ocsp -index\"", false);
-            Remove(StoreName.My, Cert("signer"));
-            Remove(StoreName.Root, new X509Certificate2(Path.Combine(CaDir, "root.cer")));
+            userState.Restore();
             Directory.Delete(Work, true);
         }
 
@@ -68,22 +69,11 @@ namespace VELTARA.Tests
             return new X509Certificate2(Path.Combine(CaDir, name + ".pfx"), "test", X509KeyStorageFlags.Exportable);
         }
 
-        /// <summary>
-        /// Removes what the test CA of an earlier, interrupted run left in the user's store.
-        /// </summary>
-        private static void RemoveTestCertificates(StoreName name)
+        public static void Store(StoreName name, Action<X509Store> change)
         {
             X509Store store = new X509Store(name, StoreLocation.CurrentUser);
             store.Open(OpenFlags.ReadWrite);
-            store.RemoveRange(store.Certificates.Find(X509FindType.FindByIssuerName, "VELTARA Test Root CA", false));
-            store.Close();
-        }
-
-        private static void Remove(StoreName name, X509Certificate2 cert)
-        {
-            X509Store store = new X509Store(name, StoreLocation.CurrentUser);
-            store.Open(OpenFlags.ReadWrite);
-            store.Remove(cert);
+            change(store);
             store.Close();
         }
 
@@ -159,6 +149,131 @@ namespace VELTARA.Tests
                 dir = Path.GetDirectoryName(dir);
             }
             return dir;
+        }
+    }
+
+    /// <summary>
+    /// The user's state that tests change, saved first. Restore puts back what was there and
+    /// removes what was not, the last saved first.
+    /// </summary>
+    public class UserState
+    {
+        private readonly Stack<Action> restore = new Stack<Action>();
+
+        /// <summary>
+        /// Saves the files and removes them, so that a test starts without them.
+        /// </summary>
+        public void Files(params string[] paths)
+        {
+            foreach (string path in paths)
+            {
+                byte[] data = File.Exists(path) ? File.ReadAllBytes(path) : null;
+                string made = TopMissing(Path.GetDirectoryName(path), Path.DirectorySeparatorChar, Directory.Exists);
+                if (data != null)
+                {
+                    File.Delete(path);
+                }
+                restore.Push(() =>
+                {
+                    if (data != null)
+                    {
+                        File.WriteAllBytes(path, data);
+                    }
+                    else if (File.Exists(path))
+                    {
+                        File.Delete(path);
+                    }
+                    RemoveFolder(made);
+                });
+            }
+        }
+
+        /// <summary>
+        /// Makes the folder where it is missing.
+        /// </summary>
+        public void Folder(string path)
+        {
+            string made = TopMissing(path, Path.DirectorySeparatorChar, Directory.Exists);
+            Directory.CreateDirectory(path);
+            restore.Push(() => RemoveFolder(made));
+        }
+
+        /// <summary>
+        /// Saves the values of a registry key.
+        /// </summary>
+        public void Key(RegistryKey root, string path)
+        {
+            string made = TopMissing(path, '\\', p => { using (RegistryKey key = root.OpenSubKey(p)) { return key != null; } });
+            List<Action<RegistryKey>> values = new List<Action<RegistryKey>>();
+            using (RegistryKey key = root.OpenSubKey(path))
+            {
+                foreach (string name in key == null ? new string[0] : key.GetValueNames())
+                {
+                    object value = key.GetValue(name, null, RegistryValueOptions.DoNotExpandEnvironmentNames);
+                    RegistryValueKind kind = key.GetValueKind(name);
+                    values.Add(k => k.SetValue(name, value, kind));
+                }
+            }
+            restore.Push(() =>
+            {
+                if (made != null)
+                {
+                    root.DeleteSubKeyTree(made, false);
+                    return;
+                }
+                using (RegistryKey key = root.CreateSubKey(path))
+                {
+                    foreach (string name in key.GetValueNames())
+                    {
+                        key.DeleteValue(name);
+                    }
+                    values.ForEach(set => set(key));
+                }
+            });
+        }
+
+        /// <summary>
+        /// Saves the certificates found in the user's store and takes them out of it.
+        /// </summary>
+        public void Certificates(StoreName name, X509FindType type, string value)
+        {
+            X509Certificate2Collection found = null;
+            Stubs.Store(name, s => s.RemoveRange(found = s.Certificates.Find(type, value, false)));
+            restore.Push(() => Stubs.Store(name, s =>
+            {
+                s.RemoveRange(s.Certificates.Find(type, value, false));
+                s.AddRange(found);
+            }));
+        }
+
+        public void Restore()
+        {
+            while (restore.Count > 0)
+            {
+                restore.Pop()();
+            }
+        }
+
+        /// <summary>
+        /// The outermost of the path and the folders or keys above it that do not exist, or null.
+        /// </summary>
+        private static string TopMissing(string path, char separator, Func<string, bool> exists)
+        {
+            string missing = null;
+            while (path.Length > 0 && !exists(path))
+            {
+                missing = path;
+                path = path.Substring(0, Math.Max(0, path.LastIndexOf(separator)));
+            }
+            return missing;
+        }
+
+        private static void RemoveFolder(string path)
+        {
+            if (path != null && Directory.Exists(path))
+            {
+                Directory.Delete(path, true);
+            }
         }
     }
 }

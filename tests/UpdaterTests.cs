@@ -14,12 +14,18 @@ namespace VELTARA.Tests
     public class UpdaterTests
     {
         private const string RUN_KEY = "Software\\Microsoft\\Windows\\CurrentVersion\\Run";
+        private const string ROOT_CA = "Co quan chung thuc so chuyen dung Chinh phu (RootCA)";
+        private const string SUB_CA = "Co quan chung thuc so Chinh phu";
         private static readonly string VersionJson = Path.Combine("setup", "PDFSignTool", "version.json");
         private frmMain form;
+        private readonly UserState userState = new UserState();
 
         [SetUp]
         public void InstallTool()
         {
+            userState.Key(Registry.LocalMachine, RUN_KEY);
+            userState.Key(Registry.CurrentUser, VELTARA.Configuration.Configuration.KEY);
+            Registry.CurrentUser.DeleteSubKeyTree(VELTARA.Configuration.Configuration.KEY, false);
             using (RegistryKey key = Registry.LocalMachine.CreateSubKey(RUN_KEY))
             {
                 key.SetValue("VELTARASignPDFTool", Path.Combine(TestContext.CurrentContext.TestDirectory, "VELTARA.SignPDFTool.exe"));
@@ -35,7 +41,7 @@ namespace VELTARA.Tests
                 form.Dispose();
             }
             FileDownloader.CustomProxy = null;
-            Registry.CurrentUser.DeleteSubKeyTree(VELTARA.Configuration.Configuration.KEY, false);
+            userState.Restore();
         }
 
         private static void Publish(string version)
@@ -91,14 +97,16 @@ namespace VELTARA.Tests
         public void U2_UpdateDownloadsInstallerAddsCAsAndStopsAtWinVerifyTrust()
         {
             Check();
+            userState.Certificates(StoreName.Root, X509FindType.FindBySubjectName, ROOT_CA);
+            userState.Certificates(StoreName.CertificateAuthority, X509FindType.FindBySubjectName, SUB_CA);
             Stubs.Control<Button>(form, "btnUpdate").PerformClick();
             Stubs.Until(() => Title == "Lỗi tải bộ cài đặt cập nhật.");
             lock (Stubs.ProxyLog)
             {
                 CollectionAssert.Contains(Stubs.ProxyLog, "GET http://update-host.example/setup/PDFSignTool/setup.msi 200");
             }
-            Assert.IsTrue(InStore(StoreName.Root, "Co quan chung thuc so chuyen dung Chinh phu (RootCA)"));
-            Assert.IsTrue(InStore(StoreName.CertificateAuthority, "Co quan chung thuc so Chinh phu"));
+            Assert.IsTrue(InStore(StoreName.Root, ROOT_CA));
+            Assert.IsTrue(InStore(StoreName.CertificateAuthority, SUB_CA));
         }
 
         private static bool InStore(StoreName name, string subject)
