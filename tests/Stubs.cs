@@ -55,11 +55,12 @@ namespace VELTARA.Tests
         [OneTimeTearDown]
         public void Stop()
         {
-            foreach (Process server in servers)
+            foreach (Process server in servers.FindAll(p => !p.HasExited))
             {
-                try { server.Kill(); } catch (Exception) { }
+                // openssl ocsp -multi waits on SIGTERM until one of its children ends, so its children are ended too.
+                Run("bash", "-c \"kill " + server.Id + "; pkill -P " + server.Id + "\"", false);
+                server.WaitForExit(5000);
             }
-            Run("pkill", "-f \"openssl ocsp -index\"", false);
             userState.Restore();
             Directory.Delete(Work, true);
         }
