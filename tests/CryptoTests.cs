@@ -69,6 +69,52 @@ namespace VELTARA.Tests
             Lgpl.Rectangle page = Lgpl.PageSize.A4;
             Assert.AreEqual(new float[] { 1, page.Width - 160, page.Height - 60, page.Width, page.Height }, position);
             Assert.IsNull(pkcs7.TimeStampToken);
+            Assert.AreEqual(new[] { mode != RenderingMode.DESCRIPTION, mode != RenderingMode.GRAPHIC }, Draws(output), "draws an image, draws text");
+        }
+
+        /// <summary>
+        /// Whether the signature widget's appearance, with the forms it draws, draws an image and draws text.
+        /// </summary>
+        private static bool[] Draws(string pdf)
+        {
+            LgplPdf.PdfReader reader = new LgplPdf.PdfReader(pdf);
+            try
+            {
+                LgplPdf.AcroFields fields = reader.AcroFields;
+                LgplPdf.PdfDictionary widget = fields.GetFieldItem(fields.GetSignatureNames()[0]).GetWidget(0);
+                bool[] draws = new bool[2];
+                Walk((LgplPdf.PrStream)LgplPdf.PdfReader.GetPdfObject(widget.GetAsDict(LgplPdf.PdfName.Ap).Get(LgplPdf.PdfName.N)), draws);
+                return draws;
+            }
+            finally
+            {
+                reader.Close();
+            }
+        }
+
+        private static void Walk(LgplPdf.PrStream form, bool[] draws)
+        {
+            LgplPdf.PdfDictionary resources = form.GetAsDict(LgplPdf.PdfName.Resources);
+            LgplPdf.PdfContentParser parser = new LgplPdf.PdfContentParser(new LgplPdf.PrTokeniser(LgplPdf.PdfReader.GetStreamBytes(form)));
+            List<LgplPdf.PdfObject> operands = new List<LgplPdf.PdfObject>();
+            while (parser.Parse(operands).Count > 0)
+            {
+                string op = operands[operands.Count - 1].ToString();
+                if (op == "Do")
+                {
+                    LgplPdf.PrStream xobject = (LgplPdf.PrStream)LgplPdf.PdfReader.GetPdfObject(
+                        resources.GetAsDict(LgplPdf.PdfName.Xobject).Get((LgplPdf.PdfName)operands[0]));
+                    if (LgplPdf.PdfName.Image.Equals(xobject.GetAsName(LgplPdf.PdfName.Subtype)))
+                    {
+                        draws[0] = true;
+                    }
+                    else
+                    {
+                        Walk(xobject, draws);
+                    }
+                }
+                draws[1] |= op == "Tj" || op == "TJ" || op == "'" || op == "\"";
+            }
         }
 
         [Test]

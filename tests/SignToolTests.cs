@@ -10,6 +10,7 @@ using Microsoft.Win32;
 using NUnit.Framework;
 using VELTARA.SignPDFTool;
 using VELTARACrypto;
+using Lgpl = lgpl::iTextSharp.text;
 using LgplPdf = lgpl::iTextSharp.text.pdf;
 
 namespace VELTARA.Tests
@@ -153,8 +154,8 @@ namespace VELTARA.Tests
             float[] position;
             LgplPdf.PdfPkcs7 pkcs7 = PdfSignerTests.ReadSignature(output, out position);
             StringAssert.StartsWith("Ký bởi Test signer", pkcs7.Reason);
-            Assert.AreEqual(160, position[3] - position[1]);
-            Assert.AreEqual(0, position[2]);
+            float right = Lgpl.PageSize.A4.Width;
+            Assert.AreEqual(new float[] { right - 160, 0, right }, new float[] { position[1], position[2], position[3] });
         }
 
         [Test]
@@ -295,7 +296,7 @@ namespace VELTARA.Tests
             float[] position;
             LgplPdf.PdfPkcs7 pkcs7 = PdfSignerTests.ReadSignature(Path.Combine(dir, "doc_signed.pdf"), out position);
             Assert.IsNotNull(pkcs7.TimeStampToken);
-            Assert.AreEqual(new float[] { 0, 200 }, new float[] { position[1], position[3] - position[1] });
+            Assert.AreEqual(new float[] { 0, 200, Lgpl.PageSize.A4.Height }, new float[] { position[1], position[3] - position[1], position[4] });
         }
 
         [Test]
