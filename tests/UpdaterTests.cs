@@ -109,6 +109,21 @@ namespace VELTARA.Tests
             Assert.IsTrue(InStore(StoreName.CertificateAuthority, SUB_CA));
         }
 
+        [Test]
+        public void U2_VersionLeadingOutOfTheUpdateFolderIsRefusedAndNothingOutsideIsDeleted()
+        {
+            string outside = "veltara-outside-" + System.Diagnostics.Process.GetCurrentProcess().Id;
+            string folder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), outside);
+            userState.Folder(folder);
+            File.WriteAllText(Path.Combine(folder, "keep.txt"), "keep");
+            Publish("9.0.0.0/../" + outside);
+            Check();
+            Stubs.Control<Button>(form, "btnUpdate").PerformClick();
+            Stubs.Until(() => Title == "Lỗi tải bộ cài đặt cập nhật.");
+            Assert.AreEqual("Không tìm thấy thông tin phiên bản cập nhật.", Details);
+            FileAssert.Exists(Path.Combine(folder, "keep.txt"));
+        }
+
         private static bool InStore(StoreName name, string subject)
         {
             X509Store store = new X509Store(name, StoreLocation.CurrentUser);

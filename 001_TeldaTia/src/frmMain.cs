@@ -183,10 +183,16 @@ namespace TeldaTia
                 this.ShowFrame(Frame.DownloadingSetup);
                 bw.ReportProgress(0, new object[] { 0, "Đang tải cập nhật mới ....", ProgressStatus.None, null });
 
-                this.tempDirectory =
+                string updateDirectory = Path.GetFullPath(
                         Path.Combine(
                             Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData),
-                            "VELTARA\\PDFSignTool\\Update\\" + this.updateInfo.Version);
+                            "VELTARA\\PDFSignTool\\Update\\"));
+                string versionDirectory = Path.GetFullPath(updateDirectory + this.updateInfo.Version);
+                if (!versionDirectory.StartsWith(updateDirectory, StringComparison.Ordinal))
+                {
+                    throw new Exception("Không tìm thấy thông tin phiên bản cập nhật.");
+                }
+                this.tempDirectory = versionDirectory;
                 Directory.CreateDirectory(this.tempDirectory);
 
                 var updateUrls = new List<string>();
