@@ -265,7 +265,8 @@ namespace TeldaTia
                 }
                 #endregion
 
-                this.Invoke(new MethodInvoker(() =>
+                // Runs on the worker thread, so the window stays responsive while msiexec runs;
+                // ShowFrame passes each change to the UI thread itself.
                 {
                     // Verify Downloaded Certificate
                     WinVerifyTrustResult wvtresult = WinTrust.WinVerifyTrust(this.downloader.DownloadingTo);
@@ -337,7 +338,7 @@ namespace TeldaTia
 
                         this.RemoveTempDirectory();
                     }
-                }));
+                }
 
             }
             catch (Exception ex)
@@ -442,7 +443,7 @@ namespace TeldaTia
                     this.TopMost = false;
                 }
 
-				this.GetClientInfo();
+				this.clientInfo = this.GetClientInfo();
 
 				this.tempDirectory = Path.Combine(
                             Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData),
@@ -457,7 +458,7 @@ namespace TeldaTia
 				this.downloader.Downloading += new ProgressChangedHandler(this.ShowProgress);
 
 				this.downloader.DownloadSync();
-				this.GetUpdateInfo(this.downloader.DownloadingTo);
+				this.updateInfo = this.GetUpdateInfo(this.downloader.DownloadingTo);
 				this.RemoveTempDirectory();
 				
 				if (VersionTools.Compare(this.updateInfo.Version, this.clientInfo.Version) > 0)
@@ -510,7 +511,7 @@ namespace TeldaTia
 
                     ProcessStartInfo setupProcessInfo = new ProcessStartInfo();
                     setupProcessInfo.FileName = "msiexec.exe";
-                    setupProcessInfo.Arguments = String.Format("/i \"{0}\" /quiet /qn /norestart /log {1}", this.downloader.DownloadingTo, msiInstallLog);
+                    setupProcessInfo.Arguments = String.Format("/i \"{0}\" /quiet /qn /norestart /log \"{1}\"", this.downloader.DownloadingTo, msiInstallLog);
                     setupProcessInfo.UseShellExecute = true;
                     if (!VELTARA.Configuration.VistaTools.IsUserAnAdmin()) setupProcessInfo.Verb = "runas";
 
@@ -522,6 +523,10 @@ namespace TeldaTia
 					{
 						this.ShowFrame(Frame.UpdatedSuccessfully);
 						this.RemoveTempDirectory();
+					}
+					else
+					{
+						throw new Exception(String.Format("Cài đặt cập nhật lỗi {0}.", setupProcess.ExitCode));
 					}
 				}
 				catch (Exception ex)
@@ -762,6 +767,7 @@ namespace TeldaTia
                     this.errorTitle = "Khởi chạy dịch vụ";
                     this.errorEx = new Exception("Chạy dịch vụ không thành công!");
                     this.ShowFrame(Frame.Error);
+                    return;
                 }
 			}
 			this.Close();
