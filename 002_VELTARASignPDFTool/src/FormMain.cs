@@ -21,6 +21,7 @@ namespace VELTARA.SignPDFTool
         private CryptoConfig cryptoConfig;
         private bool _verifyOK = false;
         private int _signType;
+        private int _checkType;
         private CertInfo _selectedCert;
         private SignatureProfile _defaultProfile;
         private List<string> _workingFiles;
@@ -150,7 +151,7 @@ namespace VELTARA.SignPDFTool
                 PictureBox pic = null;
                 Button btnSign = null;
                 Label lblStatus = null;
-                if (_signType == (int)SignTypes.SIGN_PDF)
+                if (_checkType == (int)SignTypes.SIGN_PDF)
                 {
                     pic = picVerifyStatus;
                     btnSign = btnSign1;
@@ -202,7 +203,7 @@ namespace VELTARA.SignPDFTool
 
         void bw_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
-            if (_signType == (int)SignTypes.SIGN_PDF)
+            if (_checkType == (int)SignTypes.SIGN_PDF)
             {
                 Combo_Certs.Enabled = true;
             }
@@ -218,11 +219,11 @@ namespace VELTARA.SignPDFTool
 
         void checkValid(int signType = (int)SignTypes.SIGN_PDF)
         {
-            _signType = signType;
             if (bw.IsBusy)
             {
                 return;
             }
+            _signType = _checkType = signType;
             Application.DoEvents();
             lblVersion.Text = "Đang kiểm tra...";
 
