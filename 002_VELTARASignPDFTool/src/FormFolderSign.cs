@@ -177,7 +177,7 @@ namespace VELTARA.SignPDFTool
 
                 var itemB = new ListViewItem("");
                 // Relies on _fileOut having one entry per _fileIn entry, which the per-file catch
-                // in the signing loop keeps true.
+                // in the signing loop keeps true; a failure outside that loop returns above.
                 itemB.SubItems.Add(_fileOut[i]);
                 listView1.Items.Add(itemB);
             }
