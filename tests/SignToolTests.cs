@@ -83,7 +83,7 @@ namespace VELTARA.Tests
         }
 
         [Test]
-        public void S1_StartListsSigningCertificatesChecksTheFirstAndReloadsOnOpen()
+        public void StartListsSigningCertificatesChecksTheFirstAndReloadsOnOpen()
         {
             Open();
             ComboBox combo = C<ComboBox>("Combo_Certs");
@@ -107,7 +107,7 @@ namespace VELTARA.Tests
         }
 
         [Test]
-        public void S2_EmptyChoiceSaysSoAndRevokedCertificateDisablesSigning()
+        public void EmptyChoiceSaysSoAndRevokedCertificateDisablesSigning()
         {
             CryptoConfig.SetConfigByKey(ConfigKey.ONLINE_CHECKING_CERT_ENABLE, true);
             Open();
@@ -137,7 +137,7 @@ namespace VELTARA.Tests
         }
 
         [Test]
-        public void S3_SignOnePdfWithTheDefaultProfile()
+        public void SignOnePdfWithTheDefaultProfile()
         {
             string input = PdfSignerTests.MakePdf(Path.Combine(dir, "contract.pdf"));
             Open();
@@ -159,7 +159,7 @@ namespace VELTARA.Tests
         }
 
         [Test]
-        public void S3_SignRefusesEmptyPathsNonPdfAndUncheckedCertificate()
+        public void SignRefusesEmptyPathsNonPdfAndUncheckedCertificate()
         {
             string text = Path.Combine(dir, "notes.pdf");
             File.WriteAllText(text, "plain text");
@@ -226,7 +226,7 @@ namespace VELTARA.Tests
         }
 
         [Test]
-        public void S4_SignAFolderIntoTheOutputFolder()
+        public void SignAFolderIntoTheOutputFolder()
         {
             string input = Path.Combine(dir, "in"), output = Path.Combine(dir, "out");
             PdfSignerTests.MakePdf(Path.Combine(input, "a.pdf"));
@@ -245,7 +245,7 @@ namespace VELTARA.Tests
         }
 
         [Test]
-        public void S4_WithoutOutputFolderSignsBesideOriginalsAndAnEmptyFolderSaysSo()
+        public void WithoutOutputFolderSignsBesideOriginalsAndAnEmptyFolderSaysSo()
         {
             string input = Path.Combine(dir, "in");
             PdfSignerTests.MakePdf(Path.Combine(input, "a.pdf"));
@@ -259,7 +259,7 @@ namespace VELTARA.Tests
         }
 
         [Test]
-        public void S5_SettingsLoadSaveAndDriveTheNextSigning()
+        public void SettingsLoadSaveAndDriveTheNextSigning()
         {
             CryptoConfig.SetConfigByKey(ConfigKey.TSA_ADDRESS, Stubs.TsaUrl);
             CryptoConfig.SetConfigByKey(ConfigKey.OCSP_CHECKING_CERT_ENABLE, true);
@@ -300,7 +300,7 @@ namespace VELTARA.Tests
         }
 
         [Test]
-        public void S5_FontSizeDigitsOnlyNeverEmptyAndLargeImagesRefused()
+        public void FontSizeDigitsOnlyNeverEmptyAndLargeImagesRefused()
         {
             Open();
             C<TabControl>("tabControl1").SelectedIndex = 2;
@@ -340,7 +340,7 @@ namespace VELTARA.Tests
         }
 
         [Test]
-        public void S6_NewerVersionStartsTheUpdaterAndCloses()
+        public void NewerVersionStartsTheUpdaterAndCloses()
         {
             string copy = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "VELTARA", "updater_signpdftool", "updater_signpdftool.exe");
             userState.Files(copy);
@@ -366,7 +366,7 @@ namespace VELTARA.Tests
         }
 
         [Test]
-        public void S6_SameVersionLeavesTheToolOpen()
+        public void SameVersionLeavesTheToolOpen()
         {
             OpenWithLatest(typeof(FormMain).Assembly.GetName().Version.ToString());
             Stubs.Until(() => Stubs.ProxyLog.Contains("GET http://updates1.example/plugin/SignPDFTool/prod/latest.json 200"));

@@ -65,7 +65,7 @@ namespace VELTARA.Tests
         private string Details { get { return Stubs.Control<Label>(form, "lbDetails").Text; } }
 
         [Test]
-        public void U1_CheckOffersNewerVersion()
+        public void CheckOffersNewerVersion()
         {
             Check();
             Assert.AreEqual("Đã có cập nhật mới.", Title);
@@ -73,7 +73,7 @@ namespace VELTARA.Tests
         }
 
         [Test]
-        public void U1_CheckWithSameVersionIsUpToDate()
+        public void CheckWithSameVersionIsUpToDate()
         {
             Publish("1.0.0.0");
             Check();
@@ -83,7 +83,7 @@ namespace VELTARA.Tests
         }
 
         [Test]
-        public void U1_CheckWithoutInstalledToolShowsError()
+        public void CheckWithoutInstalledToolShowsError()
         {
             using (RegistryKey key = Registry.LocalMachine.CreateSubKey(RUN_KEY))
             {
@@ -94,7 +94,7 @@ namespace VELTARA.Tests
         }
 
         [Test]
-        public void U2_UpdateDownloadsInstallerAddsCAsAndStopsAtWinVerifyTrust()
+        public void UpdateDownloadsInstallerAddsCAsAndStopsAtWinVerifyTrust()
         {
             Check();
             userState.Certificates(StoreName.Root, X509FindType.FindBySubjectName, ROOT_CA);
@@ -110,7 +110,7 @@ namespace VELTARA.Tests
         }
 
         [Test]
-        public void U2_VersionLeadingOutOfTheUpdateFolderIsRefusedAndNothingOutsideIsDeleted()
+        public void VersionLeadingOutOfTheUpdateFolderIsRefusedAndNothingOutsideIsDeleted()
         {
             string outside = "veltara-outside-" + System.Diagnostics.Process.GetCurrentProcess().Id;
             string folder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), outside);
@@ -139,7 +139,7 @@ namespace VELTARA.Tests
         }
 
         [Test]
-        public void U3_ConfiguredProxyWithCredentialsCarriesDownloads()
+        public void ConfiguredProxyWithCredentialsCarriesDownloads()
         {
             int port = Stubs.FreePort();
             List<string> log = new List<string>();
