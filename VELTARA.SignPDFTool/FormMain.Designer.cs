@@ -20,7 +20,7 @@ namespace VELTARA.SignPDFTool
             this.components = new System.ComponentModel.Container();
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(FormMain));
             this.statusStrip1 = new System.Windows.Forms.StatusStrip();
-            this.lblVersion = new System.Windows.Forms.ToolStripStatusLabel();
+            this.lblMessage = new System.Windows.Forms.ToolStripStatusLabel();
             this.tabControl1 = new System.Windows.Forms.TabControl();
             this.tpSignSingle = new System.Windows.Forms.TabPage();
             this.btnSign1 = new System.Windows.Forms.Button();
@@ -107,18 +107,18 @@ namespace VELTARA.SignPDFTool
             // statusStrip1
             // 
             this.statusStrip1.Items.AddRange(new System.Windows.Forms.ToolStripItem[] {
-            this.lblVersion});
+            this.lblMessage});
             this.statusStrip1.Location = new System.Drawing.Point(0, 391);
             this.statusStrip1.Name = "statusStrip1";
             this.statusStrip1.Size = new System.Drawing.Size(690, 22);
             this.statusStrip1.TabIndex = 0;
             this.statusStrip1.Text = "statusStrip1";
             // 
-            // lblVersion
+            // lblMessage
             // 
-            this.lblVersion.Name = "lblVersion";
-            this.lblVersion.Size = new System.Drawing.Size(16, 17);
-            this.lblVersion.Text = "Sẵn sàng.";
+            this.lblMessage.Name = "lblMessage";
+            this.lblMessage.Size = new System.Drawing.Size(16, 17);
+            this.lblMessage.Text = "Sẵn sàng.";
             // 
             // tabControl1
             // 
@@ -272,7 +272,7 @@ namespace VELTARA.SignPDFTool
             this.btnChoosePdf.TabIndex = 1;
             this.btnChoosePdf.Text = "";
             this.btnChoosePdf.UseVisualStyleBackColor = true;
-            this.btnChoosePdf.Click += new System.EventHandler(this.txtPDF_Click);
+            this.btnChoosePdf.Click += new System.EventHandler(this.btnChoosePdf_Click);
             // 
             // txt_PDFFilePath
             // 
@@ -579,7 +579,7 @@ namespace VELTARA.SignPDFTool
             this.btnChangeImage.TabIndex = 7;
             this.btnChangeImage.Text = "";
             this.btnChangeImage.UseVisualStyleBackColor = true;
-            this.btnChangeImage.Click += new System.EventHandler(this.picSigningImage_Click);
+            this.btnChangeImage.Click += new System.EventHandler(this.btnChangeImage_Click);
             // 
             // txtHeight
             // 
@@ -864,7 +864,7 @@ namespace VELTARA.SignPDFTool
         #endregion
 
         private System.Windows.Forms.StatusStrip statusStrip1;
-        private System.Windows.Forms.ToolStripStatusLabel lblVersion;
+        private System.Windows.Forms.ToolStripStatusLabel lblMessage;
         private System.Windows.Forms.Panel panel1;
         private System.Windows.Forms.PictureBox pictureBox1;
         private System.Windows.Forms.TabControl tabControl1;

@@ -28,7 +28,7 @@ namespace VELTARA.SignPDFTool
         private BackgroundWorker bw = new BackgroundWorker();
         private ClientInfo CurrentClient = null;
         private ClientInfo LatestClientInfo = null;
-        private Process cCAWatcherProcess = null;
+        private Process updaterProcess = null;
         private string[] availablePaths = new string[]
         { 
             @"http://updates1.example/plugin/SignPDFTool/prod/latest.json",
@@ -197,7 +197,7 @@ namespace VELTARA.SignPDFTool
                     _verifyOK = false;
 
                 }
-                lblVersion.Text = "Sẵn sàng.";
+                lblMessage.Text = "Sẵn sàng.";
             }
         }
 
@@ -225,7 +225,7 @@ namespace VELTARA.SignPDFTool
             }
             _signType = _checkType = signType;
             Application.DoEvents();
-            lblVersion.Text = "Đang kiểm tra...";
+            lblMessage.Text = "Đang kiểm tra...";
 
             if (_signType == (int)SignTypes.SIGN_PDF)
             {
@@ -326,7 +326,7 @@ namespace VELTARA.SignPDFTool
         void combo_Certs_DropDown(object sender, EventArgs e)
         {
             loadCertificates();
-            lblVersion.Text = "Sẵn sàng.";
+            lblMessage.Text = "Sẵn sàng.";
         }
 
         void FormMain_Shown(object sender, EventArgs e)
@@ -355,7 +355,7 @@ namespace VELTARA.SignPDFTool
         /// </summary>
         /// <param name="sender"></param>
         /// <param name="e"></param>
-        void txtPDF_Click(object sender, EventArgs e)
+        void btnChoosePdf_Click(object sender, EventArgs e)
         {
             OpenFileDialog ofd = new OpenFileDialog();
             ofd.Multiselect = false;
@@ -365,7 +365,7 @@ namespace VELTARA.SignPDFTool
             {
                 txt_PDFFilePath.Text = ofd.FileName;
                 txt_SignFilePath.Text = Path.Combine(Path.GetDirectoryName(ofd.FileName), string.Format("{0}_signed.pdf", Path.GetFileNameWithoutExtension(ofd.FileName)));
-                lblVersion.Text = "Sẵn sàng.";
+                lblMessage.Text = "Sẵn sàng.";
             }
         }
 
@@ -390,7 +390,7 @@ namespace VELTARA.SignPDFTool
             if (sfd.ShowDialog() == DialogResult.OK)
             {
                 txt_SignFilePath.Text = sfd.FileName;
-                lblVersion.Text = "Sẵn sàng.";
+                lblMessage.Text = "Sẵn sàng.";
             }
         }
 
@@ -403,25 +403,25 @@ namespace VELTARA.SignPDFTool
         {
             if (bw.IsBusy == true)
             {
-                lblVersion.Text = "Bộ ký đang bận. Xin vui lòng chờ trong giây lát";
+                lblMessage.Text = "Bộ ký đang bận. Xin vui lòng chờ trong giây lát";
                 return;
             }
 
             if (string.IsNullOrEmpty(txt_PDFFilePath.Text) || string.IsNullOrEmpty(txt_SignFilePath.Text))
             {
-                lblVersion.Text = "Bạn phải chọn văn bản đầu vào hợp lệ và nơi lưu file tài liệu ký điện tử!";
+                lblMessage.Text = "Bạn phải chọn văn bản đầu vào hợp lệ và nơi lưu file tài liệu ký điện tử!";
                 return;
             }
 
             if (!_verifyOK)
             {
-                lblVersion.Text = "Vui lòng kiểm tra chứng thư số trước khi thực hiện chức năng ký";
+                lblMessage.Text = "Vui lòng kiểm tra chứng thư số trước khi thực hiện chức năng ký";
                 return;
             }
 
             if (!PdfSigner.IsPDF(txt_PDFFilePath.Text))
             {
-                lblVersion.Text = "File bạn vừa chọn không đúng chuẩn PDF";
+                lblMessage.Text = "File bạn vừa chọn không đúng chuẩn PDF";
                 return;
             }
 
@@ -432,7 +432,7 @@ namespace VELTARA.SignPDFTool
             }
             catch (Exception ex)
             {
-                lblVersion.Text = "Lỗi ký văn bản điện tử. " + ex.Message;
+                lblMessage.Text = "Lỗi ký văn bản điện tử. " + ex.Message;
             }
         }
 
@@ -473,7 +473,7 @@ namespace VELTARA.SignPDFTool
             {
                 Cursor = Cursors.WaitCursor;
 
-                lblVersion.Text = "Đang thực hiện ký văn bản điện tử";
+                lblMessage.Text = "Đang thực hiện ký văn bản điện tử";
 
                 string tempPath = Path.GetTempFileName();
                 _workingFiles.Add(tempPath);
@@ -555,7 +555,7 @@ namespace VELTARA.SignPDFTool
                 }
                 signer.Sign(_defaultProfile.Page, xPos, yPos, _defaultProfile.SignatureWidth, _defaultProfile.SignatureHeight, 0);
 
-                lblVersion.Text = "Đã hoàn thành đóng dấu";
+                lblMessage.Text = "Đã hoàn thành đóng dấu";
             }
             catch (Exception ex)
             {
@@ -697,7 +697,7 @@ namespace VELTARA.SignPDFTool
             }
         }
 
-        private void Reset()
+        private void ChangeSigningImage()
         {
             OpenFileDialog ofd = new OpenFileDialog();
             ofd.Multiselect = false;
@@ -707,8 +707,8 @@ namespace VELTARA.SignPDFTool
                 try
                 {
                     FileInfo fileInfo = new FileInfo(ofd.FileName);
-                    decimal len_kb = decimal.Round((decimal)fileInfo.Length / 1024 / 1024, 2, MidpointRounding.AwayFromZero);
-                    if (len_kb.CompareTo(3.5m) > 0)
+                    decimal len_mb = decimal.Round((decimal)fileInfo.Length / 1024 / 1024, 2, MidpointRounding.AwayFromZero);
+                    if (len_mb.CompareTo(3.5m) > 0)
                     {
                         DialogResult result = MessageBox.Show("Kích thước tối đa cho phép của ảnh chữ ký là 3.5MB." + "\r\nVui lòng chọn một ảnh chữ ký khác.", "VELTARA Sign PDF", MessageBoxButtons.OK, MessageBoxIcon.Warning);
                         return;
@@ -725,9 +725,9 @@ namespace VELTARA.SignPDFTool
             }
         }
 
-        private void picSigningImage_Click(object sender, EventArgs e)
+        private void btnChangeImage_Click(object sender, EventArgs e)
         {
-            Reset();
+            ChangeSigningImage();
         }
         
         private void txtFontSize_Leave(object sender, EventArgs e)
@@ -831,18 +831,18 @@ namespace VELTARA.SignPDFTool
         {
             if (bw.IsBusy == true)
             {
-                lblVersion.Text = "Bộ ký đang bận. Xin vui lòng chờ trong giây lát";
+                lblMessage.Text = "Bộ ký đang bận. Xin vui lòng chờ trong giây lát";
                 return;
             }
 
             if (string.IsNullOrEmpty(txt_InputFolder.Text))
             {
-                lblVersion.Text = "Bạn phải chọn thư mục văn bản gốc!";
+                lblMessage.Text = "Bạn phải chọn thư mục văn bản gốc!";
                 return;
             }
             if (!_verifyOK)
             {
-                lblVersion.Text = "Vui lòng kiểm tra chứng thư số trước khi thực hiện chức năng ký";
+                lblMessage.Text = "Vui lòng kiểm tra chứng thư số trước khi thực hiện chức năng ký";
                 return;
             }
 
@@ -863,9 +863,9 @@ namespace VELTARA.SignPDFTool
             {
                 this.CurrentClient = GetCurrentClientInfo();
                 var di = Directory.CreateDirectory(tempPath);
-                var update_NetworkPath = new TeldaTia.FileDownloader(this.CurrentClient.UpdateUrls, tempPath);
-                update_NetworkPath.DownloadSync();
-                this.LatestClientInfo = GetLatestVersionInformation(update_NetworkPath.DownloadingTo);
+                var updateDownloader = new TeldaTia.FileDownloader(this.CurrentClient.UpdateUrls, tempPath);
+                updateDownloader.DownloadSync();
+                this.LatestClientInfo = GetLatestVersionInformation(updateDownloader.DownloadingTo);
                 doRemoveTempFolder(tempPath);
 
                 var result = TeldaTia.VersionTools.Compare(this.LatestClientInfo.Version, this.CurrentClient.Version);
@@ -928,16 +928,16 @@ namespace VELTARA.SignPDFTool
                             File.Copy(Path.Combine(updaterPath, "updater_signpdftool.exe"), updaterFilePath, true);
                             if (Process.GetProcessesByName("SignPDFTool").Length == 0)
                             {
-                                if (this.cCAWatcherProcess == null || (this.cCAWatcherProcess != null && this.cCAWatcherProcess.HasExited))
+                                if (this.updaterProcess == null || (this.updaterProcess != null && this.updaterProcess.HasExited))
                                 {
-                                    this.cCAWatcherProcess = new Process();
+                                    this.updaterProcess = new Process();
                                     ProcessStartInfo startInfo = new ProcessStartInfo();
                                     startInfo.FileName = updaterFilePath;
                                     startInfo.Arguments = string.Format("\"{0}\"", updaterPath);
                                     startInfo.UseShellExecute = false;
 
-                                    this.cCAWatcherProcess.StartInfo = startInfo;
-                                    bool exits = this.cCAWatcherProcess.Start();
+                                    this.updaterProcess.StartInfo = startInfo;
+                                    bool exits = this.updaterProcess.Start();
                                     this.Close();
                                 }
                             }
@@ -965,15 +965,15 @@ namespace VELTARA.SignPDFTool
         }
         #endregion
 
-        private void doRemoveTempFolder(string Path)
+        private void doRemoveTempFolder(string path)
         {
-            if (!Directory.Exists(Path))
+            if (!Directory.Exists(path))
             {
                 return;
             }
             try
             {
-                Directory.Delete(Path, true);
+                Directory.Delete(path, true);
             }
             catch
             {

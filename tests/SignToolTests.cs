@@ -64,7 +64,7 @@ namespace VELTARA.Tests
 
         private string Line
         {
-            get { return C<StatusStrip>("statusStrip1").Items["lblVersion"].Text; }
+            get { return C<StatusStrip>("statusStrip1").Items["lblMessage"].Text; }
         }
 
         private static void Raise(Control control, string method, EventArgs e)
@@ -352,7 +352,7 @@ namespace VELTARA.Tests
             }
             OpenWithLatest("9.0.0.0");
             Stubs.Until(() => form.IsDisposed || !form.Visible);
-            Process updater = (Process)typeof(FormMain).GetField("cCAWatcherProcess", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+            Process updater = (Process)typeof(FormMain).GetField("updaterProcess", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
             try
             {
                 Assert.IsTrue(File.Exists(copy));
