@@ -266,7 +266,7 @@ namespace VELTARA.SignPDFTool
                     CertInfo temp = new CertInfo(cert);
                     if ((temp.KeyUsages & X509KeyUsageFlags.NonRepudiation) != 0)
                     {
-                        int i = combo.Items.Add(temp);
+                        combo.Items.Add(temp);
                     }
                 }
                 catch (Exception)
@@ -621,8 +621,7 @@ namespace VELTARA.SignPDFTool
         void loadDefaultConfig()
         {
             AllConfig = new Dictionary<ConfigKey, object>();
-            object _data = null;
-            _data = CryptoConfig.GetConfigByKey(ConfigKey.TSA_ENABLE);
+            object _data = CryptoConfig.GetConfigByKey(ConfigKey.TSA_ENABLE);
             chbTSA.Checked = _data != null ? Convert.ToBoolean(_data) : false;
 
             txtTsaUrl.Text = (string)CryptoConfig.GetConfigByKey(ConfigKey.TSA_ADDRESS);
@@ -710,7 +709,7 @@ namespace VELTARA.SignPDFTool
                     decimal len_mb = decimal.Round((decimal)fileInfo.Length / 1024 / 1024, 2, MidpointRounding.AwayFromZero);
                     if (len_mb.CompareTo(3.5m) > 0)
                     {
-                        DialogResult result = MessageBox.Show("Kích thước tối đa cho phép của ảnh chữ ký là 3.5MB." + "\r\nVui lòng chọn một ảnh chữ ký khác.", "VELTARA Sign PDF", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                        MessageBox.Show("Kích thước tối đa cho phép của ảnh chữ ký là 3.5MB." + "\r\nVui lòng chọn một ảnh chữ ký khác.", "VELTARA Sign PDF", MessageBoxButtons.OK, MessageBoxIcon.Warning);
                         return;
                     }
                     Bitmap newImage = (Bitmap)Image.FromFile(ofd.FileName);
@@ -718,9 +717,9 @@ namespace VELTARA.SignPDFTool
                     picImage.Image = newImage;
                     picImage.Refresh();
                 }
-                catch (Exception ex)
+                catch (Exception)
                 {
-                    DialogResult result = MessageBox.Show("Không thể thay đổi ảnh chữ ký." + "\r\nVui lòng chọn một ảnh chữ ký khác.", "VELTARA Sign PDF", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    MessageBox.Show("Không thể thay đổi ảnh chữ ký." + "\r\nVui lòng chọn một ảnh chữ ký khác.", "VELTARA Sign PDF", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 }
             }
         }
@@ -735,7 +734,7 @@ namespace VELTARA.SignPDFTool
             //if fontsize is empty, return the default or last
             if (string.IsNullOrEmpty(txtFontSize.Text))
             {
-                DialogResult dlr = MessageBox.Show("Font sizw không thể bỏ trống.\r\nHệ thống hiện tại sẽ tự động thiết lập \r\nfont size mặc định là 0 (tự động co giãn)", "Cấu hình chữ ký", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                MessageBox.Show("Font sizw không thể bỏ trống.\r\nHệ thống hiện tại sẽ tự động thiết lập \r\nfont size mặc định là 0 (tự động co giãn)", "Cấu hình chữ ký", MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 if (txtFontSize.Tag == null)
                     txtFontSize.Text = "0";
                 else
@@ -803,11 +802,11 @@ namespace VELTARA.SignPDFTool
                 cryptoConfig.PdfSignerProfiles = new List<SignatureProfile>();
                 cryptoConfig.PdfSignerProfiles.Add(profile);
                 cryptoConfig.SaveProfiles();
-                DialogResult result = MessageBox.Show("Đã thực hiện lưu các thiết lập thành công. ", "Cấu hình chữ ký", MessageBoxButtons.OK, MessageBoxIcon.Information);
+                MessageBox.Show("Đã thực hiện lưu các thiết lập thành công. ", "Cấu hình chữ ký", MessageBoxButtons.OK, MessageBoxIcon.Information);
             }
             catch (Exception ex)
             {
-                DialogResult result = MessageBox.Show("Không thể lưu thiết lập được. \r\n " + ex.Message, "Cấu hình chữ ký", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                MessageBox.Show("Không thể lưu thiết lập được. \r\n " + ex.Message, "Cấu hình chữ ký", MessageBoxButtons.OK, MessageBoxIcon.Warning);
             }
         }
 
@@ -862,7 +861,7 @@ namespace VELTARA.SignPDFTool
             try
             {
                 this.CurrentClient = GetCurrentClientInfo();
-                var di = Directory.CreateDirectory(tempPath);
+                Directory.CreateDirectory(tempPath);
                 var updateDownloader = new TeldaTia.FileDownloader(this.CurrentClient.UpdateUrls, tempPath);
                 updateDownloader.DownloadSync();
                 this.LatestClientInfo = GetLatestVersionInformation(updateDownloader.DownloadingTo);
@@ -878,7 +877,7 @@ namespace VELTARA.SignPDFTool
                     e.Result = false;
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 doRemoveTempFolder(tempPath);
             }
@@ -919,7 +918,7 @@ namespace VELTARA.SignPDFTool
                             {
                                 try
                                 {
-                                    DirectoryInfo di = Directory.CreateDirectory(rootFolder);
+                                    Directory.CreateDirectory(rootFolder);
                                 }
                                 catch { }
                             }
@@ -937,7 +936,7 @@ namespace VELTARA.SignPDFTool
                                     startInfo.UseShellExecute = false;
 
                                     this.updaterProcess.StartInfo = startInfo;
-                                    bool exits = this.updaterProcess.Start();
+                                    this.updaterProcess.Start();
                                     this.Close();
                                 }
                             }
