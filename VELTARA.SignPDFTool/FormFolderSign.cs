@@ -210,7 +210,8 @@ namespace VELTARA.SignPDFTool
                 try
                 {
                     // If the profile image is absent or cannot be decoded, the built-in background
-                    // resource is used instead, so modes 1 and 2 always have an image.
+                    // resource is used instead, so ONLY_IMAGE and GRAPHICAL_MODE_AND_DESCRIPTION
+                    // always have an image.
                     bg = CryptoConfig.Base64ToBitmap(_profile.Image);
                 }
                 catch (Exception)
@@ -244,10 +245,10 @@ namespace VELTARA.SignPDFTool
 
                         switch (_profile.Mode)
                         {
-                            // Mode 0 renders text only, so no image is assigned; mode 1 is image
-                            // only, and any other value renders both.
-                            case 0: pdfSigner.SignatureAppearance = iTextSharp.text.pdf.PdfSignatureAppearance.RenderingMode.DESCRIPTION; break;
-                            case 1:
+                            // ONLY_DESCRIPTION renders text only, so no image is assigned; ONLY_IMAGE
+                            // is image only, and any other value renders both.
+                            case (int)SignerModes.ONLY_DESCRIPTION: pdfSigner.SignatureAppearance = iTextSharp.text.pdf.PdfSignatureAppearance.RenderingMode.DESCRIPTION; break;
+                            case (int)SignerModes.ONLY_IMAGE:
                                 pdfSigner.SignatureAppearance = iTextSharp.text.pdf.PdfSignatureAppearance.RenderingMode.GRAPHIC;
                                 pdfSigner.SignatureImage = bgImage;
                                 break;
@@ -270,14 +271,14 @@ namespace VELTARA.SignPDFTool
                         }
 
                         float x = 0f, y = 0f;
-                        // Positions 0 to 3 pick one of four corner offsets; any other value leaves
-                        // both coordinates at 0, the same as position 2.
+                        // Each of the four positions picks a corner offset; any other value leaves
+                        // both coordinates at 0, the same as SIGN_TOP_LEFT.
                         switch (_profile.DefaultPosition)
                         {
-                            case 0: x = 0.0f; y = 100f; break;
-                            case 1: x = 100f; y = 100f; break;
-                            case 2: x = 0.0f; y = 0.0f; break;
-                            case 3: x = 100f; y = 0.0f; break;
+                            case (int)SignaturePositions.SIGN_BOTTOM_LEFT: x = 0.0f; y = 100f; break;
+                            case (int)SignaturePositions.SIGN_BOTTOM_RIGHT: x = 100f; y = 100f; break;
+                            case (int)SignaturePositions.SIGN_TOP_LEFT: x = 0.0f; y = 0.0f; break;
+                            case (int)SignaturePositions.SIGN_TOP_RIGHT: x = 100f; y = 0.0f; break;
                         }
 
 

@@ -443,7 +443,7 @@ namespace VELTARA.SignPDFTool
                 _defaultProfile = new SignatureProfile()
                                              {
                                                  Name = "Default Profile",
-                                                 DefaultPosition = 1,
+                                                 DefaultPosition = (int) SignaturePositions.SIGN_BOTTOM_RIGHT,
                                                  FontSize = 0,
                                                  Mode = (int) SignerModes.GRAPHICAL_MODE_AND_DESCRIPTION,
                                                  Page = 1,
@@ -778,11 +778,11 @@ namespace VELTARA.SignPDFTool
                 {
                     Name = "Default Profile",
 
-                    DefaultPosition = cboPosition.SelectedIndex == -1 ? 0 : cboPosition.SelectedIndex,
+                    DefaultPosition = cboPosition.SelectedIndex == -1 ? (int)SignaturePositions.SIGN_BOTTOM_LEFT : cboPosition.SelectedIndex,
 
                     FontSize = int.Parse(txtFontSize.Text),
 
-                    Mode = cboMode.SelectedIndex == -1 ? 2 : cboMode.SelectedIndex,
+                    Mode = cboMode.SelectedIndex == -1 ? (int)SignerModes.GRAPHICAL_MODE_AND_DESCRIPTION : cboMode.SelectedIndex,
 
                     Page = 1,
 
