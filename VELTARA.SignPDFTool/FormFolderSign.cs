@@ -192,7 +192,7 @@ namespace VELTARA.SignPDFTool
             // bar nor change the label.
             if (e.UserState != null)
             {
-                lbl_Status.Text = String.Format(Properties.Resources.MsgSignning, (string)e.UserState);
+                lbl_Status.Text = String.Format(Properties.Resources.MsgSignning, e.UserState);
                 progressBar1.PerformStep();
             }
         }

@@ -180,7 +180,7 @@ namespace VELTARA.SignPDFTool
                     toolTip1.ToolTipIcon = ToolTipIcon.Info;
                     //no error => intetify the verify status is ok ==> allow to sign PDF
                     btnSign.Enabled = true;
-                    lblStatus.Text = "Chứng thư số đã sẵn sàng. " + (string)e.UserState;
+                    lblStatus.Text = "Chứng thư số đã sẵn sàng. " + e.UserState;
                     pic.Image = Resources.ok16;
                     btnSign.Enabled = true;
                     _verifyOK = true;
