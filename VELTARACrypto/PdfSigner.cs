@@ -81,7 +81,8 @@ namespace VELTARACrypto
             {
                 using (FileStream output = new FileStream(outputPdf, FileMode.Create, FileAccess.Write))
                 {
-                    LgplPdf.PdfStamper stamper = LgplPdf.PdfStamper.CreateSignature(reader, output, '\0');
+                    // Appended as a new revision, so an earlier signature keeps the bytes it covers.
+                    LgplPdf.PdfStamper stamper = LgplPdf.PdfStamper.CreateSignature(reader, output, '\0', null, true);
                     LgplPdf.PdfSignatureAppearance appearance = stamper.SignatureAppearance;
                     appearance.Reason = Reason;
                     appearance.SignDate = DateTime.Now;

@@ -118,7 +118,7 @@ namespace VELTARA.Tests
         }
 
         [Test]
-        public void TimestampsWhenTsaUrlIsSet()
+        public void TimestampsWhenTsaUrlIsSetAndSigningAgainKeepsEverySignatureValid()
         {
             string input = MakePdf(Path.Combine(Stubs.Work, "pdf", "in.pdf"));
             string output = Path.Combine(Stubs.Work, "pdf", "tsa.pdf");
@@ -130,6 +130,16 @@ namespace VELTARA.Tests
             Assert.IsNotNull(pkcs7.TimeStampToken);
             Assert.IsTrue(pkcs7.VerifyTimestampImprint());
             Assert.AreEqual(new float[] { 1, 0, 0, 150, 50 }, position);
+
+            string again = Path.Combine(Stubs.Work, "pdf", "tsa-again.pdf");
+            new PdfSigner(output, again, Stubs.Cert("signer")).Sign(1, 100, 100, 150, 50, 0);
+            LgplPdf.AcroFields fields = new LgplPdf.PdfReader(again).AcroFields;
+            List<string> names = new List<string>(fields.GetSignatureNames());
+            Assert.AreEqual(2, names.Count);
+            foreach (string name in names)
+            {
+                Assert.IsTrue(fields.VerifySignature(name).Verify(), name + " verifies");
+            }
         }
 
         [Test]
