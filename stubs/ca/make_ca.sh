@@ -19,6 +19,16 @@ cmd=${1:?usage: make_ca.sh make|trust|install|ocsp DIR ...}
 dir=${2:?DIR}
 PASS=test
 
+# Writes a 2048-bit key whose private numbers are each as long as Mono pads them (d 256 bytes, the
+# others 128). Mono hands a store certificate's key to its TLS library with the numbers so padded,
+# and that library refuses a number that the padding made longer than its shortest form; the
+# certificate would then load from the store without its key (about one key in fifteen).
+newkey() {
+  until openssl genrsa -traditional -out "$1" 2048 2>/dev/null &&
+    openssl asn1parse -in "$1" | awk '/INTEGER/ { n++; sub(/.* l= */, ""); l = $1 + 0
+      if ((n == 4 && l < 256) || (n > 4 && l < 128)) short = 1 } END { exit short }'; do :; done
+}
+
 case "$cmd" in
 make)
   port=${3:?OCSP_PORT}; crl=${4:?CRL_URL}
@@ -69,8 +79,9 @@ CNF
   openssl x509 -in root.crt -outform der -out root.cer
   for name in signer revoked nosign; do
     ext=sign_ext; [ "$name" = nosign ] && ext=nosign_ext
-    openssl req -new -newkey rsa:2048 -nodes -config ca.cnf \
-      -subj "/CN=Test $name/O=VELTARA Test Org/emailAddress=$name@veltara.example" -keyout $name.key -out $name.csr 2>/dev/null
+    newkey $name.key
+    openssl req -new -key $name.key -config ca.cnf \
+      -subj "/CN=Test $name/O=VELTARA Test Org/emailAddress=$name@veltara.example" -out $name.csr 2>/dev/null
     openssl ca -batch -config ca.cnf -extensions $ext -in $name.csr -out $name.crt 2>/dev/null
     openssl pkcs12 -export -keypbe PBE-SHA1-3DES -certpbe PBE-SHA1-3DES -macalg sha1 -passout pass:$PASS \
       -inkey $name.key -in $name.crt -out $name.pfx
