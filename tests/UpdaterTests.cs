@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.IO;
 using System.Net;
+using System.Reflection;
 using System.Security.Cryptography.X509Certificates;
 using System.Windows.Forms;
 using Microsoft.Win32;
@@ -53,12 +55,21 @@ namespace VELTARA.Tests
         }
 
         /// <summary>
-        /// Starts the updater as Program does, with an empty folder as the tool's, and waits for the check's result.
+        /// Starts the updater as Program does, with an empty folder as the tool's, and waits until its check has ended.
         /// </summary>
         private void Check()
         {
             form = Program.CreateMainForm(new string[] { Path.Combine(Stubs.Www, "empty") });
-            Stubs.Until(() => Stubs.Control<Panel>(form, "pnlInfo").Visible);
+            WaitForWorker();
+        }
+
+        /// <summary>
+        /// Waits until the updater's worker, which runs the check and the install, has ended.
+        /// </summary>
+        private void WaitForWorker()
+        {
+            BackgroundWorker worker = (BackgroundWorker)typeof(frmMain).GetField("bw", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+            Stubs.Until(() => !worker.IsBusy);
         }
 
         private string Title { get { return Stubs.Control<Label>(form, "lbTitle").Text; } }
@@ -100,7 +111,8 @@ namespace VELTARA.Tests
             userState.Certificates(StoreName.Root, X509FindType.FindBySubjectName, ROOT_CA);
             userState.Certificates(StoreName.CertificateAuthority, X509FindType.FindBySubjectName, SUB_CA);
             Stubs.Control<Button>(form, "btnUpdate").PerformClick();
-            Stubs.Until(() => Title == "Lỗi tải bộ cài đặt cập nhật.");
+            WaitForWorker();
+            Assert.AreEqual("Lỗi tải bộ cài đặt cập nhật.", Title);
             lock (Stubs.ProxyLog)
             {
                 CollectionAssert.Contains(Stubs.ProxyLog, "GET http://update-host.example/setup/PDFSignTool/setup.msi 200");
@@ -119,7 +131,8 @@ namespace VELTARA.Tests
             Publish("9.0.0.0/../" + outside);
             Check();
             Stubs.Control<Button>(form, "btnUpdate").PerformClick();
-            Stubs.Until(() => Title == "Lỗi tải bộ cài đặt cập nhật.");
+            WaitForWorker();
+            Assert.AreEqual("Lỗi tải bộ cài đặt cập nhật.", Title);
             Assert.AreEqual("Không tìm thấy thông tin phiên bản cập nhật.", Details);
             FileAssert.Exists(Path.Combine(folder, "keep.txt"));
         }
