@@ -46,13 +46,14 @@ namespace VELTARA.Tests
         }
 
         /// <summary>
-        /// Opens the main window as Program does and waits for the first certificate check.
+        /// Opens the main window as Program does and waits until the first certificate check has ended.
         /// </summary>
         private void Open()
         {
             form = new FormMain();
             form.Show();
             Stubs.Until(() => Status.StartsWith(READY) || Status.StartsWith("Chứng thư số đã sẵn sàng. "));
+            Stubs.UntilIdle(form, "bw");
         }
 
         private T C<T>(string name) where T : Control

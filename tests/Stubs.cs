@@ -1,9 +1,11 @@
 using System;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.Diagnostics;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using System.Security.Cryptography.X509Certificates;
 using System.Threading;
 using System.Windows.Forms;
@@ -105,6 +107,15 @@ namespace VELTARA.Tests
                 Application.DoEvents();
                 Thread.Sleep(20);
             }
+        }
+
+        /// <summary>
+        /// Pumps the window messages until the form's background worker, kept in the named field, has ended.
+        /// </summary>
+        public static void UntilIdle(Form form, string worker)
+        {
+            BackgroundWorker busy = (BackgroundWorker)form.GetType().GetField(worker, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+            Until(() => !busy.IsBusy);
         }
 
         public static T Control<T>(Control form, string name) where T : Control

@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
-using System.ComponentModel;
 using System.IO;
 using System.Net;
-using System.Reflection;
 using System.Security.Cryptography.X509Certificates;
 using System.Windows.Forms;
 using Microsoft.Win32;
@@ -60,16 +58,7 @@ namespace VELTARA.Tests
         private void Check()
         {
             form = Program.CreateMainForm(new string[] { Path.Combine(Stubs.Www, "empty") });
-            WaitForWorker();
-        }
-
-        /// <summary>
-        /// Waits until the updater's worker, which runs the check and the install, has ended.
-        /// </summary>
-        private void WaitForWorker()
-        {
-            BackgroundWorker worker = (BackgroundWorker)typeof(frmMain).GetField("bw", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
-            Stubs.Until(() => !worker.IsBusy);
+            Stubs.UntilIdle(form, "bw");
         }
 
         private string Title { get { return Stubs.Control<Label>(form, "lbTitle").Text; } }
@@ -111,7 +100,7 @@ namespace VELTARA.Tests
             userState.Certificates(StoreName.Root, X509FindType.FindBySubjectName, ROOT_CA);
             userState.Certificates(StoreName.CertificateAuthority, X509FindType.FindBySubjectName, SUB_CA);
             Stubs.Control<Button>(form, "btnUpdate").PerformClick();
-            WaitForWorker();
+            Stubs.UntilIdle(form, "bw");
             Assert.AreEqual("Lỗi tải bộ cài đặt cập nhật.", Title);
             lock (Stubs.ProxyLog)
             {
@@ -131,7 +120,7 @@ namespace VELTARA.Tests
             Publish("9.0.0.0/../" + outside);
             Check();
             Stubs.Control<Button>(form, "btnUpdate").PerformClick();
-            WaitForWorker();
+            Stubs.UntilIdle(form, "bw");
             Assert.AreEqual("Lỗi tải bộ cài đặt cập nhật.", Title);
             Assert.AreEqual("Không tìm thấy thông tin phiên bản cập nhật.", Details);
             FileAssert.Exists(Path.Combine(folder, "keep.txt"));
